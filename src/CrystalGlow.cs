@@ -1,0 +1,18 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class CrystalGlow : MonoBehaviour
+{
+    public Color startColor;
+
+    public Color endColor;
+
+    /// <summary>
+    /// An index of 0 gives startColor and 1 gives endColor; Elevate passes its 0..1 progress here.
+    /// </summary>
+    public virtual void ChangeColor(float index)
+    {
+        light.color = (Color)Vector4.Lerp((Vector4)startColor, (Vector4)endColor, index);
+    }
+}

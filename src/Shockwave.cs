@@ -1,0 +1,38 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+[Serializable]
+public class Shockwave : MonoBehaviour
+{
+	public TwirlEffect effect;
+	public float maxAngle;
+	public float effectTime;
+	public float cycles;
+	public Shockwave()
+	{
+		maxAngle = 3f;
+		effectTime = 1f;
+		cycles = 32;
+	}
+	public IEnumerator EmitShockwave()
+	{
+		effect.enabled = true;
+		var time = (float)0;
+		var index = (float)0;
+		while (time < effectTime)
+		{
+			time += Time.deltaTime;
+			// Can exceed 1 on the last frame.
+			index = time / effectTime;
+			effect.center.y = index;
+			// Oscillates cycles/2 times while amplitude fades linearly to zero; at index 0.5 the
+			// envelope is half maxAngle.
+			effect.angle = Mathf.Sin(cycles * 3.1415926535897931f * index) * maxAngle * (1 - index);
+			// Radius rises to 1 at mid-effect and returns to 0.
+			effect.radius.x = effect.radius.y = Mathf.Sin(3.1415926535897931f * index);
+			yield return null;
+		}
+		effect.enabled = false;
+	}
+}
