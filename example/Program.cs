@@ -52,7 +52,7 @@ public static class Host
                 Input.keys.Add(words[1]);
                 Frame.Run(FrameTime);
                 Input.keys.Remove(words[1]);
-                return;
+                break;
             case "axis":
                 Input.axes[string.Join(" ", words[1..^1])] = float.Parse(words[^1], CultureInfo.InvariantCulture);
                 break;
@@ -307,7 +307,7 @@ public static class Host
         var field = Make("forceField", 0, 0, 0);
         field.tag = "forceField";
         field.active = false;
-        Box(field, 3, 10, 3).center = new Vector3(0, 5, 0);
+        Box(field, 1.6f, 10, 1.6f).center = new Vector3(0, 5, 0);
         Paint(field, "forceField");
         Add<ForceField>(field);
         Sound(field, "forceField", 1.5f);
