@@ -111,10 +111,10 @@ public static class Host
             var values = component.GetType()
                 .GetMembers(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
                 .Where(m => m.DeclaringType != typeof(Component) && m.DeclaringType != typeof(UnityEngine.Object))
-                .Select(m => m is FieldInfo f ? (m.Name, f.FieldType, value: f.GetValue(component))
-                    : m is PropertyInfo p && p.GetIndexParameters().Length == 0 ? (m.Name, p.PropertyType, value: p.GetValue(component))
+                .Select(m => m is FieldInfo f ? (m.Name, type: f.FieldType, value: f.GetValue(component))
+                    : m is PropertyInfo p && p.GetIndexParameters().Length == 0 ? (m.Name, type: p.PropertyType, value: p.GetValue(component))
                     : (null, null, null))
-                .Where(m => m.Name != null && Plain(m.Item2))
+                .Where(m => m.Name != null && Plain(m.type))
                 .Select(m => m.Name + "=" + Text(m.value));
             Console.WriteLine($"  {component.GetType().Name}: {string.Join(" ", values)}");
         }
