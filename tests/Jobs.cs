@@ -192,13 +192,13 @@ public class Jobs
         var body = walker.transform;
         var x = body.position.x;
         Do("axis Horizontal 1", "wait 1");
-        Assert.Equal(x + 4.08f, body.position.x, 1);
+        Assert.Equal(4.08f, body.position.x - x, 0.01f);
         Assert.Contains(walker.audio.clip.name, new[] { "step0", "step1", "step2", "step3" });
         Assert.Equal(4f, walker.walkSpeed);
         x = body.position.x;
         Do("hold leftshift", "wait 1");
         Assert.True(walker.isRunning);
-        Assert.Equal(x + 8.16f, body.position.x, 1);
+        Assert.Equal(8.16f, body.position.x - x, 0.01f);
         Do("release leftshift", "axis Horizontal 0", "axis Mouse X 1", "axis Mouse X 0", "axis Mouse Y 10", "axis Mouse Y 0");
         Assert.True(body.TransformDirection(Vector3.forward).x > 0.25f);
         Assert.Equal(Mathf.Sin(60 * 3.14159265f / 180), Get<Camera>("Main Camera").transform.TransformDirection(Vector3.forward).y, 3);
