@@ -17,8 +17,9 @@ namespace UnityEngine
 
         internal bool Holds(Vector3 point)
         {
+            var (low, high) = (min, max);
             for (var i = 0; i < 3; i++)
-                if (point[i] <= min[i] || point[i] >= max[i])
+                if (point[i] <= low[i] || point[i] >= high[i])
                     return false;
             return true;
         }
@@ -26,8 +27,9 @@ namespace UnityEngine
         internal bool Overlaps(Collider other)
         {
             const float touch = 0.001f;
+            var (low, high, otherLow, otherHigh) = (min, max, other.min, other.max);
             for (var i = 0; i < 3; i++)
-                if (min[i] >= other.max[i] - touch || max[i] <= other.min[i] + touch)
+                if (low[i] >= otherHigh[i] - touch || high[i] <= otherLow[i] + touch)
                     return false;
             return true;
         }
