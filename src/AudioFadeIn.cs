@@ -22,11 +22,11 @@ public class AudioFadeIn : MonoBehaviour
         float time = 0f;
         // If fadeTime is 0 or less the loop never runs and the volume jumps straight to its
         // maximum.
-        while ((double)time < (double)fadeTime)
+        while (time < fadeTime)
         {
             time += Time.deltaTime;
-            audio.volume = Mathf.Lerp(0f, maximumVolume, (float)((double)time / (double)fadeTime));
-            yield return (object)null;
+            audio.volume = Mathf.Lerp(0f, maximumVolume, time / fadeTime);
+            yield return null;
         }
         // The last frame can overshoot the time, so the exact target volume is set at the end.
         audio.volume = maximumVolume;

@@ -13,6 +13,6 @@ public class CrystalGlow : MonoBehaviour
     /// </summary>
     public virtual void ChangeColor(float index)
     {
-        light.color = (Color)Vector4.Lerp((Vector4)startColor, (Vector4)endColor, index);
+        light.color = Vector4.Lerp(startColor, endColor, index);
     }
 }

@@ -38,6 +38,6 @@ public class CrystalScript : MonoBehaviour
 
     public virtual void ChangeColor(float index)
     {
-        renderer.material.color = (Color)Vector4.Lerp((Vector4)startColor, (Vector4)endColor, index);
+        renderer.material.color = Vector4.Lerp(startColor, endColor, index);
     }
 }

@@ -67,7 +67,7 @@ public class Elevate : MonoBehaviour
             newY = oldY + meters;
             float time = 0f;
             float index = 0f;
-            while ((double)time < (double)elevationTime)
+            while (time < elevationTime)
             {
                 // The last frame can push the index slightly above 1. SmoothStep clamps the
                 // height, but ChangeColor receives the unclamped value.
@@ -78,7 +78,7 @@ public class Elevate : MonoBehaviour
                 position.y = y;
                 transform.position = position;
                 BroadcastMessage("ChangeColor", index);
-                yield return (object)null;
+                yield return null;
             }
             // This counts only arrivals. The beams, the silenced noise and the figure's activation
             // all depend on this count reaching 5, not on the click count.
@@ -93,19 +93,19 @@ public class Elevate : MonoBehaviour
                     ekrani.renderer.materials[crystalID].mainTexture =
                         (Texture)
                         RuntimeServices.Coerce(
-                            RuntimeServices.GetSlice((object)loader.GetComponent(typeof(Streamer)), "movieTexture",
+                            RuntimeServices.GetSlice(loader.GetComponent(typeof(Streamer)), "movieTexture",
                                 new object[] {crystalID}), typeof(Texture));
                     RuntimeServices.SetProperty(
-                        RuntimeServices.GetSlice((object)loader.GetComponent(typeof(Streamer)), "movieTexture",
+                        RuntimeServices.GetSlice(loader.GetComponent(typeof(Streamer)), "movieTexture",
                             new object[] {crystalID}), "loop", true);
                     UnityRuntimeServices.Invoke(
-                        RuntimeServices.GetSlice((object)loader.GetComponent(typeof(Streamer)), "movieTexture",
+                        RuntimeServices.GetSlice(loader.GetComponent(typeof(Streamer)), "movieTexture",
                             new object[] {crystalID}), "Play", new object[0], typeof(MonoBehaviour));
                     GameObject.Find(RuntimeServices.op_Addition("hologram_", checked(crystalID + 1)))
                         .renderer.material.mainTexture =
                         (Texture)
                         RuntimeServices.Coerce(
-                            RuntimeServices.GetSlice((object)loader.GetComponent(typeof(Streamer)), "movieTexture",
+                            RuntimeServices.GetSlice(loader.GetComponent(typeof(Streamer)), "movieTexture",
                                 new object[] {crystalID}), typeof(Texture));
                 }
                 else

@@ -25,7 +25,7 @@ public class FPSCounter : MonoBehaviour
         if (show)
         {
             // When the game is paused, the counter shows "0" instead of the last value.
-            if ((double)Time.timeScale != 0.0)
+            if (Time.timeScale != 0f)
             {
                 guiText.text = fps;
             }
@@ -48,7 +48,7 @@ public class FPSCounter : MonoBehaviour
     {
         while (true)
         {
-            fps = ((float)checked(Time.frameCount - oldCount) / (Time.time - oldTime)).ToString("#,##0.0");
+            fps = ((Time.frameCount - oldCount) / (Time.time - oldTime)).ToString("#,##0.0");
             oldCount = Time.frameCount;
             oldTime = Time.time;
             yield return new WaitForSeconds(updateFrequency);

@@ -31,7 +31,7 @@ public class Fader : MonoBehaviour
         color.a = 0f;
         guiTexture.color = color;
         float time = 0f;
-        while ((double)time < (double)fadeInLength)
+        while (time < fadeInLength)
         {
             time += Time.deltaTime;
             color = guiTexture.color;
@@ -39,23 +39,23 @@ public class Fader : MonoBehaviour
             // right after it.
             color.a = time / fadeInLength / 2f;
             guiTexture.color = color;
-            yield return (object)null;
+            yield return null;
         }
         color = guiTexture.color;
         color.a = 1f;
         guiTexture.color = color;
-        yield return (object)null;
+        yield return null;
         Color fadeColor = guiTexture.color;
         time = 0f;
-        while ((double)time < (double)fadeOutLength)
+        while (time < fadeOutLength)
         {
             time += Time.deltaTime;
             // The second phase blends from the fade color to black over fadeOutLength seconds.
-            guiTexture.color = (Color)Vector4.Lerp((Vector4)fadeColor, (Vector4)Color.black, time / fadeOutLength);
-            yield return (object)null;
+            guiTexture.color = Vector4.Lerp(fadeColor, Color.black, time / fadeOutLength);
+            yield return null;
         }
         guiTexture.color = Color.black;
-        yield return (object)null;
+        yield return null;
         // Disabling the controller stops input and movement while the outro is shown.
         GameObject.Find("First Person Controller").active = false;
         RuntimeServices.SetProperty(GameObject.Find("outroScreen").GetComponent(typeof(GUITexture)), "enabled", true);
@@ -64,7 +64,7 @@ public class Fader : MonoBehaviour
         yield return new WaitForSeconds(2f);
         while (!Input.GetKey(KeyCode.Mouse0))
         {
-            yield return (object)null;
+            yield return null;
         }
         Restart();
     }

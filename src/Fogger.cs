@@ -13,7 +13,7 @@ public class Fogger : MonoBehaviour
         float defogTime = 15f;
         float time = 0f;
         float index = 0f;
-        while ((double)time < (double)defogTime)
+        while (time < defogTime)
         {
             time += Time.deltaTime;
             index = time / defogTime;
@@ -21,7 +21,7 @@ public class Fogger : MonoBehaviour
             Color color = renderer.material.color;
             color.a = alpha;
             renderer.material.color = color;
-            yield return (object)null;
+            yield return null;
         }
         Color finalColor = renderer.material.color;
         finalColor.a = 0f;

@@ -36,7 +36,7 @@ public class HyperClick : MonoBehaviour
     {
         RaycastHit hit = default(RaycastHit);
         Vector3 direction = transform.TransformDirection(Vector3.forward);
-        if ((double)Time.timeScale != 0.0)
+        if (Time.timeScale != 0f)
         {
             aim.enabled = true;
         }

@@ -12,7 +12,7 @@ public class IntroScript : MonoBehaviour
     {
         while (!Input.GetKey(KeyCode.Mouse0))
         {
-            yield return (object)null;
+            yield return null;
         }
         Application.LoadLevel(1);
     }

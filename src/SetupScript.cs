@@ -24,8 +24,8 @@ public class SetupScript : MonoBehaviour
 		maxRadius = 120f;
 		minDist = 40f;
 		thickness = 0.5f;
-		obstaclesMask = (LayerMask)(-1);
-		terrainMask = (LayerMask)(-1);
+		obstaclesMask = -1;
+		terrainMask = -1;
 		fromGround = 1.5f;
 		peek = 42f;
 	}
@@ -47,8 +47,8 @@ public class SetupScript : MonoBehaviour
 				// Degrees to radians; e.g. 90 becomes about 1.571.
 				var angle = UnityEngine.Random.Range(0f, 360f) * 0.0174532924f;
 				var radius = UnityEngine.Random.Range(minRadius, maxRadius);
-				var x = (float)(Mathf.Cos(angle) * radius);
-				var z = (float)(Mathf.Sin(angle) * radius);
+				var x = Mathf.Cos(angle) * radius;
+				var z = Mathf.Sin(angle) * radius;
 				var raycastHit = default(RaycastHit);
 				var height = peek;
 				position = new Vector3(x, height, z);
@@ -83,7 +83,7 @@ public class SetupScript : MonoBehaviour
 			slot = position;
 			index++;
 		}
-		var instance = (GameObject)null;
+		GameObject instance = null;
 		index = 0;
 		while (index < numberOfCrystals)
 		{

@@ -18,8 +18,8 @@ public class Shockwave : MonoBehaviour
 	public IEnumerator EmitShockwave()
 	{
 		effect.enabled = true;
-		var time = (float)0;
-		var index = (float)0;
+		var time = 0f;
+		var index = 0f;
 		while (time < effectTime)
 		{
 			time += Time.deltaTime;
