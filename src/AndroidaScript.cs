@@ -30,23 +30,19 @@ public class AndroidaScript : MonoBehaviour
         tag = "Untagged";
         audio.Play();
         GameObject[] beamObjects = GameObject.FindGameObjectsWithTag("beam");
-        int i = 0;
-        GameObject[] array = beamObjects;
         // The renderer is hidden in the loop's step clause, after the BeamScript is disabled in
         // the body, once for each beam.
-        for (int length = array.Length; i < length; array[i].renderer.enabled = false, i = checked(i + 1))
+        for (int i = 0; i < beamObjects.Length; beamObjects[i].renderer.enabled = false, i++)
         {
-            RuntimeServices.SetProperty(array[i].GetComponent(typeof(BeamScript)), "enabled", false);
+            RuntimeServices.SetProperty(beamObjects[i].GetComponent(typeof(BeamScript)), "enabled", false);
         }
         yield return new WaitForSeconds(0.7f);
         // These are the crystals retagged by Untag after they were clicked; every one of them
         // takes the fake material.
         GameObject[] kristalObjects = GameObject.FindGameObjectsWithTag("disabledKristal");
-        int j = 0;
-        GameObject[] array2 = kristalObjects;
-        for (int length2 = array2.Length; j < length2; j = checked(j + 1))
+        for (int j = 0; j < kristalObjects.Length; j++)
         {
-            array2[j].renderer.material = fakeMaterial;
+            kristalObjects[j].renderer.material = fakeMaterial;
         }
         forceField.active = true;
         zvucnik_stablo.audio.Stop();

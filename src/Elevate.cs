@@ -49,7 +49,7 @@ public class Elevate : MonoBehaviour
         {
             // This counts clicks, not arrivals; the fifth click switches the figure's renderer
             // from idaOff to idaOn even before that crystal has finished rising.
-            SetupScript.crystalsActivated = checked(SetupScript.crystalsActivated + 1);
+            SetupScript.crystalsActivated++;
             if (SetupScript.crystalsActivated == 5)
             {
                 GameObject androida = GameObject.Find("idaOff");
@@ -82,7 +82,7 @@ public class Elevate : MonoBehaviour
             }
             // This counts only arrivals. The beams, the silenced noise and the figure's activation
             // all depend on this count reaching 5, not on the click count.
-            SetupScript.crystalsInPlace = checked(SetupScript.crystalsInPlace + 1);
+            SetupScript.crystalsInPlace++;
             if (loader != null && ekrani != null)
             {
                 // Screen materials are indexed by crystalID, which is zero-based, while objects
@@ -101,7 +101,7 @@ public class Elevate : MonoBehaviour
                     UnityRuntimeServices.Invoke(
                         RuntimeServices.GetSlice(loader.GetComponent(typeof(Streamer)), "movieTexture",
                             new object[] {crystalID}), "Play", new object[0], typeof(MonoBehaviour));
-                    GameObject.Find(RuntimeServices.op_Addition("hologram_", checked(crystalID + 1)))
+                    GameObject.Find(RuntimeServices.op_Addition("hologram_", crystalID + 1))
                         .renderer.material.mainTexture =
                         (Texture)
                         RuntimeServices.Coerce(
@@ -118,7 +118,7 @@ public class Elevate : MonoBehaviour
                             UnityRuntimeServices.GetProperty(ekrani.GetComponent(typeof(TransmissionError)),
                                 "errorTexture"), typeof(Texture));
                     RuntimeServices.SetProperty(
-                        GameObject.Find(RuntimeServices.op_Addition("holoCollider_", checked(crystalID + 1)))
+                        GameObject.Find(RuntimeServices.op_Addition("holoCollider_", crystalID + 1))
                             .GetComponent(typeof(ScreenScript)), "isError", true);
                 }
             }
@@ -133,14 +133,14 @@ public class Elevate : MonoBehaviour
                             UnityRuntimeServices.GetProperty(ekrani.GetComponent(typeof(TransmissionError)),
                                 "errorTexture"), typeof(Texture));
                     RuntimeServices.SetProperty(
-                        GameObject.Find(RuntimeServices.op_Addition("holoCollider_", checked(crystalID + 1)))
+                        GameObject.Find(RuntimeServices.op_Addition("holoCollider_", crystalID + 1))
                             .GetComponent(typeof(ScreenScript)), "isError", true);
                 }
             }
             // This is reached on every path, so a screen in error is still marked active;
             // HyperClick checks both flags.
             RuntimeServices.SetProperty(
-                GameObject.Find(RuntimeServices.op_Addition("holoCollider_", checked(crystalID + 1)))
+                GameObject.Find(RuntimeServices.op_Addition("holoCollider_", crystalID + 1))
                     .GetComponent(typeof(ScreenScript)), "isActive", true);
             if (zvucnik_noise != null)
             {
@@ -174,17 +174,14 @@ public class Elevate : MonoBehaviour
                     zvucnik_stablo.audio.Play();
                 }
                 GameObject[] beamObjects = GameObject.FindGameObjectsWithTag("beam");
-                int i = 0;
-                GameObject[] array = beamObjects;
                 // Each beam's renderer is enabled in the loop's step clause, and BeamScript is
                 // enabled in the body. Enabling it runs OnEnable, which aims and stretches the
                 // beam.
-                for (int length = array.Length; i < length; array[i].renderer.enabled = true, i = checked(i + 1))
+                for (int i = 0; i < beamObjects.Length; beamObjects[i].renderer.enabled = true, i++)
                 {
-                    RuntimeServices.SetProperty(array[i].GetComponent(typeof(BeamScript)), "enabled", true);
+                    RuntimeServices.SetProperty(beamObjects[i].GetComponent(typeof(BeamScript)), "enabled", true);
                 }
-                GameObject zvucnik = GameObject.Find("zvucnik_beam");
-                zvucnik.audio.Play();
+                GameObject.Find("zvucnik_beam").audio.Play();
                 UnityRuntimeServices.Invoke(
                     GameObject.Find("Main Camera").GetComponent("Shockwave"), "EmitShockwave", new object[0],
                     typeof(MonoBehaviour));

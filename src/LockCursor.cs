@@ -13,9 +13,6 @@ public class LockCursor : MonoBehaviour
 	public GUITexture aim;
 	public GUITexture splash;
 	private bool wasLocked;
-	public LockCursor()
-	{
-	}
 	public virtual void Start()
 	{
 		// Web players start paused, waiting for a click to lock the cursor.

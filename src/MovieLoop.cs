@@ -6,9 +6,6 @@ using UnityScript.Lang;
 [Serializable]
 public class MovieLoop : MonoBehaviour
 {
-	public MovieLoop()
-	{
-	}
 	public virtual void Start()
 	{
 		// Assumes the renderer has at least five materials, each holding a movie texture; fewer

@@ -29,9 +29,6 @@ public class SetupScript : MonoBehaviour
 		fromGround = 1.5f;
 		peek = 42f;
 	}
-	static SetupScript()
-	{
-	}
 	public virtual void Start()
 	{
 		Vector3 position = default(Vector3);
@@ -79,8 +76,7 @@ public class SetupScript : MonoBehaviour
 						placed = false;
 				}
 			}
-			ref var slot = ref positions[index];
-			slot = position;
+			positions[index] = position;
 			index++;
 		}
 		GameObject instance = null;

@@ -8,7 +8,4 @@ public class TransmissionError : MonoBehaviour
 	/// Texture shown for a screen in an error state.
 	/// </summary>
 	public Texture2D errorTexture;
-	public TransmissionError()
-	{
-	}
 }
