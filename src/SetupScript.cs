@@ -42,7 +42,7 @@ public class SetupScript : MonoBehaviour
 			while (!placed)
 			{
 				// Degrees to radians; e.g. 90 becomes about 1.571.
-				var angle = UnityEngine.Random.Range(0f, 360f) * 0.0174532924f;
+				var angle = UnityEngine.Random.Range(0f, 360f) * Mathf.Deg2Rad;
 				var radius = UnityEngine.Random.Range(minRadius, maxRadius);
 				var x = Mathf.Cos(angle) * radius;
 				var z = Mathf.Sin(angle) * radius;

@@ -28,9 +28,9 @@ public class Shockwave : MonoBehaviour
 			effect.center.y = index;
 			// Oscillates cycles/2 times while amplitude fades linearly to zero; at index 0.5 the
 			// envelope is half maxAngle.
-			effect.angle = Mathf.Sin(cycles * 3.1415926535897931f * index) * maxAngle * (1 - index);
+			effect.angle = Mathf.Sin(cycles * Mathf.PI * index) * maxAngle * (1 - index);
 			// Radius rises to 1 at mid-effect and returns to 0.
-			effect.radius.x = effect.radius.y = Mathf.Sin(3.1415926535897931f * index);
+			effect.radius.x = effect.radius.y = Mathf.Sin(Mathf.PI * index);
 			yield return null;
 		}
 		effect.enabled = false;
