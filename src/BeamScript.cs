@@ -19,15 +19,15 @@ public class BeamScript : MonoBehaviour
         // A random speed each time the beam is enabled keeps the beams from scrolling in step.
         scrollSpeed = UnityEngine.Random.Range(0.2f, 1f);
         transform.LookAt(raysTarget);
-        float num = Vector3.Distance(raysTarget, transform.position);
+        float distance = Vector3.Distance(raysTarget, transform.position);
         Vector3 localScale = transform.localScale;
-        localScale.z = num;
+        localScale.z = distance;
         transform.localScale = localScale;
     }
 
     public virtual void Update()
     {
-        float num = Time.time * scrollSpeed;
-        renderer.material.SetTextureOffset("_MainTex", new Vector2(num, num));
+        float offset = Time.time * scrollSpeed;
+        renderer.material.SetTextureOffset("_MainTex", new Vector2(offset, offset));
     }
 }

@@ -9,10 +9,10 @@ public class CrystalGlow : MonoBehaviour
     public Color endColor;
 
     /// <summary>
-    /// An index of 0 gives startColor and 1 gives endColor; Elevate passes its 0..1 progress here.
+    /// A progress of 0 gives startColor and 1 gives endColor; Elevate passes its 0..1 progress here.
     /// </summary>
-    public virtual void ChangeColor(float index)
+    public virtual void ChangeColor(float progress)
     {
-        light.color = Vector4.Lerp(startColor, endColor, index);
+        light.color = Vector4.Lerp(startColor, endColor, progress);
     }
 }

@@ -36,8 +36,8 @@ public class CrystalScript : MonoBehaviour
         audio.Play();
     }
 
-    public virtual void ChangeColor(float index)
+    public virtual void ChangeColor(float progress)
     {
-        renderer.material.color = Vector4.Lerp(startColor, endColor, index);
+        renderer.material.color = Vector4.Lerp(startColor, endColor, progress);
     }
 }

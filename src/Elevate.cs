@@ -66,18 +66,18 @@ public class Elevate : MonoBehaviour
             oldY = transform.position.y;
             newY = oldY + meters;
             float time = 0f;
-            float index = 0f;
+            float progress = 0f;
             while (time < elevationTime)
             {
-                // The last frame can push the index slightly above 1. SmoothStep clamps the
+                // The last frame can push the progress slightly above 1. SmoothStep clamps the
                 // height, but ChangeColor receives the unclamped value.
                 time += Time.deltaTime;
-                index = time / elevationTime;
-                float y = Mathf.SmoothStep(oldY, newY, index);
+                progress = time / elevationTime;
+                float y = Mathf.SmoothStep(oldY, newY, progress);
                 Vector3 position = transform.position;
                 position.y = y;
                 transform.position = position;
-                BroadcastMessage("ChangeColor", index);
+                BroadcastMessage("ChangeColor", progress);
                 yield return null;
             }
             // This counts only arrivals. The beams, the silenced noise and the figure's activation

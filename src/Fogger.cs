@@ -12,12 +12,12 @@ public class Fogger : MonoBehaviour
         yield return new WaitForSeconds(5f);
         float defogTime = 15f;
         float time = 0f;
-        float index = 0f;
+        float progress = 0f;
         while (time < defogTime)
         {
             time += Time.deltaTime;
-            index = time / defogTime;
-            float alpha = 1f - index;
+            progress = time / defogTime;
+            float alpha = 1f - progress;
             Color color = renderer.material.color;
             color.a = alpha;
             renderer.material.color = color;

@@ -11,8 +11,8 @@ public class ForceField : MonoBehaviour
 
     public virtual void Update()
     {
-        float num = Time.time * scrollSpeed;
-        renderer.material.SetTextureOffset("_MainTex", new Vector2(num, num));
+        float offset = Time.time * scrollSpeed;
+        renderer.material.SetTextureOffset("_MainTex", new Vector2(offset, offset));
     }
 
     /// <summary>

@@ -19,18 +19,18 @@ public class Shockwave : MonoBehaviour
 	{
 		effect.enabled = true;
 		var time = 0f;
-		var index = 0f;
+		var progress = 0f;
 		while (time < effectTime)
 		{
 			time += Time.deltaTime;
 			// Can exceed 1 on the last frame.
-			index = time / effectTime;
-			effect.center.y = index;
-			// Oscillates cycles/2 times while amplitude fades linearly to zero; at index 0.5 the
+			progress = time / effectTime;
+			effect.center.y = progress;
+			// Oscillates cycles/2 times while amplitude fades linearly to zero; at progress 0.5 the
 			// envelope is half maxAngle.
-			effect.angle = Mathf.Sin(cycles * Mathf.PI * index) * maxAngle * (1 - index);
+			effect.angle = Mathf.Sin(cycles * Mathf.PI * progress) * maxAngle * (1 - progress);
 			// Radius rises to 1 at mid-effect and returns to 0.
-			effect.radius.x = effect.radius.y = Mathf.Sin(Mathf.PI * index);
+			effect.radius.x = effect.radius.y = Mathf.Sin(Mathf.PI * progress);
 			yield return null;
 		}
 		effect.enabled = false;
