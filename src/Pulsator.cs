@@ -17,7 +17,7 @@ public class Pulsator : MonoBehaviour
 	}
 	public virtual void Start()
 	{
-		deltaPulse = (maxPulse - minPulse);
+		deltaPulse = maxPulse - minPulse;
 	}
 	public virtual void Update()
 	{

@@ -1,9 +1,7 @@
-using System.Runtime.CompilerServices;
 using System.Collections;
 using UnityEngine;
 using UnityScript.Lang;
 using System;
-using System.Reflection;
 using Boo.Lang.Runtime;
 
 [Serializable]
@@ -87,13 +85,13 @@ public class Steps : MonoBehaviour
 				walkTag = "zemlja";
 				// The running gap uses the runStep ratio taken in Awake, even though walkSpeed is
 				// changed here afterward.
-				audioStepLength = (!walker.isRunning) ? (0.5f) : (0.5f * runStep);
+				audioStepLength = !walker.isRunning ? 0.5f : 0.5f * runStep;
 				walker.walkSpeed = 4f;
 			}
 			else if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(hitStep.collider, "gameObject"), "tag"), "voda"))
 			{
 				walkTag = "voda";
-				audioStepLength = (!walker.isRunning) ? (0.67f) : (0.67f * runStep);
+				audioStepLength = !walker.isRunning ? 0.67f : 0.67f * runStep;
 				walker.walkSpeed = 2f;
 			}
 		}
