@@ -7,7 +7,7 @@ using static Game;
 public class Jobs
 {
     [Fact]
-    public void J1_IntroLoopsLocalMoviesWhileStreamsLoadAndAClickLoadsTheForest()
+    public void IntroLoopsLocalMoviesWhileStreamsLoadAndAClickLoadsTheForest()
     {
         Begin();
         Assert.All(Get<Renderer>("screen").materials.Select(m => (MovieTexture)m.mainTexture), movie => Assert.True(movie.loop && movie.isPlaying));
@@ -20,7 +20,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J2_CrystalsAreScatteredInTheBandAboveGroundWithIndexAndSound()
+    public void CrystalsAreScatteredInTheBandAboveGroundWithIndexAndSound()
     {
         Fresh();
         var crystals = All("crystal(Clone)");
@@ -36,7 +36,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J3_AClickRaisesTheCrystalWithDustGlowAndColour()
+    public void AClickRaisesTheCrystalWithDustGlowAndColour()
     {
         Fresh();
         Do("goto kristal");
@@ -54,7 +54,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J4_AnArrivedCrystalsScreenAndHologramPlayItsStream()
+    public void AnArrivedCrystalsScreenAndHologramPlayItsStream()
     {
         Fresh();
         Do("goto kristal", "press mouse0", "wait 10.1");
@@ -66,7 +66,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J5_ClickingAnActiveScreenTogglesItsHologram()
+    public void ClickingAnActiveScreenTogglesItsHologram()
     {
         Fresh();
         Do("goto kristal", "press mouse0", "wait 10.1", "goto holoCollider_1");
@@ -80,7 +80,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J6_ArrivalsLowerTheNoiseAndTheFifthLightsTheBeams()
+    public void ArrivalsLowerTheNoiseAndTheFifthLightsTheBeams()
     {
         Fresh();
         var noise = Get<VolumeAdapt>("zvucnik_noise");
@@ -106,7 +106,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J7_TheFigureRunsTheFinaleAndTheOutroClickRestarts()
+    public void TheFigureRunsTheFinaleAndTheOutroClickRestarts()
     {
         Fresh();
         Click(1, 5);
@@ -136,7 +136,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J8_KeysSetTheResolutionToggleTheAimAndRestart()
+    public void KeysSetTheResolutionToggleTheAimAndRestart()
     {
         Fresh();
         Do("press m");
@@ -153,7 +153,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J9_FreeingTheCursorPausesAndAClickResumes()
+    public void FreeingTheCursorPausesAndAClickResumes()
     {
         Fresh();
         Do("unlock");
@@ -170,7 +170,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J10_TheFpsCounterShowsTheRateZeroWhilePausedAndHidesOnTheZeroKey()
+    public void TheFpsCounterShowsTheRateZeroWhilePausedAndHidesOnTheZeroKey()
     {
         Fresh();
         Do("wait 1.1");
@@ -185,7 +185,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J11_TheWalkerWalksRunsTurnsLooksFallsAndSteps()
+    public void TheWalkerWalksRunsTurnsLooksFallsAndSteps()
     {
         Fresh();
         var walker = Get<FPSWalker>("First Person Controller");
@@ -208,7 +208,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J12_AmbienceFadesInFallsOffWithDistancePulsesAndCrystalsTurn()
+    public void AmbienceFadesInFallsOffWithDistancePulsesAndCrystalsTurn()
     {
         Fresh();
         var ambient = Get<AudioSource>("zvucnik_ambient");
